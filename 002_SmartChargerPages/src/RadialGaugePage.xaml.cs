@@ -100,7 +100,7 @@ namespace SmartCharger.Pages
             if (pageModel != null)
             {
                 pageModel.RadialGaugeViewModel.Detail = status;
-                pageModel.RadialGaugeViewModel.CurrentProgress = (int)(Battery.ChargeLevel * 100);
+                pageModel.RadialGaugeViewModel.CurrentProgress = (int)System.Math.Round(Battery.ChargeLevel * 100);
             }
         }
 

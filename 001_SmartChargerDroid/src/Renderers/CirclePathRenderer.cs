@@ -1,7 +1,10 @@
 using Android.Content;
 using Android.Graphics;
+using SmartCharger.Droid.Renderers;
 using SmartCharger.Views;
 using Xamarin.Forms.Platform.Android;
+
+[assembly: Xamarin.Forms.ExportRenderer(typeof(CirclePathView), typeof(CirclePathRenderer))]
 
 namespace SmartCharger.Droid.Renderers
 {
