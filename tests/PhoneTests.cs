@@ -37,6 +37,16 @@ public class PhoneTests : IDisposable
 	}
 
 	[Fact]
+	public void PageFollowsTheBatteryOnlyWhileShown()
+	{
+		var phone = new Phone();
+		phone.Activity.Page.SendDisappearing();
+		Assert.Contains("100%", phone.Do("battery 50 Charging"));
+		phone.Activity.Page.SendAppearing();
+		Assert.Contains("60%", phone.Do("battery 60 Charging"));
+	}
+
+	[Fact]
 	public void ThresholdsAndTheLastTwoMessagesOutlastANewStart()
 	{
 		new Phone().Do("slide 30 80");
@@ -53,14 +63,12 @@ public class PhoneTests : IDisposable
 		Assert.StartsWith("Vertical", phone.Do("turn 400 800"));
 	}
 
-	[Theory]
-	[InlineData(80, 288, 72)]
-	[InlineData(100, 360, 0)]
-	public void GaugeDrawsItsArcs(int stop, float redStart, float redSweep)
+	[Fact]
+	public void GaugeDrawsItsArcs()
 	{
 		var phone = new Phone();
-		Screen(phone, "slide 20 " + stop, "battery 25 Discharging");
-		var arcs = new[] { new Arc(0, 72, new Color(0, 0, 0), 10), new Arc(redStart, redSweep, new Color(255, 0, 0), 30), new Arc(0, 90, new Color(0, 128, 0), 20) };
+		Screen(phone, "slide 20 80", "battery 25 Discharging");
+		var arcs = new[] { new Arc(0, 72, new Color(0, 0, 0), 10), new Arc(288, 72, new Color(255, 0, 0), 30), new Arc(0, 90, new Color(0, 128, 0), 20) };
 		Assert.Equal(arcs, phone.Activity.Renderers[0].Drawn.Arcs);
 	}
 

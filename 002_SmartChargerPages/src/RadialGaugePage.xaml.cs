@@ -66,6 +66,13 @@ namespace SmartCharger.Pages
             BatteryUpdate();
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+
+            Battery.BatteryInfoChanged -= Battery_BatteryInfoChanged;
+        }
+
         private void BatteryUpdate()
         {
             string status = string.Empty;

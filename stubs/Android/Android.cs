@@ -25,7 +25,6 @@ namespace Android.Content
 {
 	public class Context
 	{
-		// The services that run, one a class.
 		static readonly Dictionary<Type, Service> services = new();
 
 		public void StartService(Intent service)
@@ -109,7 +108,7 @@ namespace Java.Util
 {
 	public record UUID(string Name)
 	{
-		public static UUID FromString(string name) => new UUID(name);
+		public static UUID FromString(string name) => new(name);
 	}
 }
 
@@ -143,7 +142,7 @@ namespace Android.Bluetooth
 	{
 		public void DiscoverServices() => Callback.OnServicesDiscovered(this, GattStatus.Success);
 
-		public BluetoothGattService GetService(UUID uuid) => uuid == UUID.FromString("0000ffe0-0000-1000-8000-00805f9b34fb") ? new BluetoothGattService() : null;
+		public BluetoothGattService GetService(UUID uuid) => uuid.Name == "0000ffe0-0000-1000-8000-00805f9b34fb" ? new BluetoothGattService() : null;
 
 		public void WriteCharacteristic(BluetoothGattCharacteristic characteristic)
 		{
@@ -156,7 +155,7 @@ namespace Android.Bluetooth
 
 	public class BluetoothGattService
 	{
-		public BluetoothGattCharacteristic GetCharacteristic(UUID uuid) => uuid == UUID.FromString("0000ffe1-0000-1000-8000-00805f9b34fb") ? new BluetoothGattCharacteristic() : null;
+		public BluetoothGattCharacteristic GetCharacteristic(UUID uuid) => uuid.Name == "0000ffe1-0000-1000-8000-00805f9b34fb" ? new BluetoothGattCharacteristic() : null;
 	}
 
 	public class BluetoothGattCharacteristic

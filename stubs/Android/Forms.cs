@@ -33,10 +33,8 @@ namespace Xamarin.Forms
 			{
 				"BeginInvokeOnMainThread" => ((Action)args[0]).DynamicInvoke(),
 				"GetAssemblies" => AppDomain.CurrentDomain.GetAssemblies(),
-				"GetNamedSize" => 14.0,
 				"GetNativeSize" => new SizeRequest(new Size(60, 20)),
 				"GetSystemResources" => new ResourceDictionary(),
-				"get_RuntimePlatform" => Device.Android,
 				_ => method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null
 			};
 		}
@@ -88,7 +86,6 @@ namespace Xamarin.Forms.Platform.Android
 
 		public void SetWillNotDraw(bool willNotDraw) => this.willNotDraw = willNotDraw;
 
-		// Draws at once, unless flagged will-not-draw.
 		public void Invalidate()
 		{
 			if (!willNotDraw)

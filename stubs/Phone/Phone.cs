@@ -50,7 +50,7 @@ public class Phone
 			else
 				throw new FormatException();
 		}
-		catch (Exception e) when (e is FormatException || e is ArgumentException)
+		catch (Exception e) when (e is FormatException or ArgumentException)
 		{
 			return "lines: battery <percent> <BatteryState>, tap <button>, slide <start> <stop>, turn <width> <height>";
 		}

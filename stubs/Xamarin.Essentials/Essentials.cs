@@ -23,7 +23,6 @@ namespace Xamarin.Essentials
 		}
 	}
 
-	// Kept in a file, so that they outlast a restart.
 	public static class Preferences
 	{
 		static readonly string file = Path.Combine(AppContext.BaseDirectory, "preferences");

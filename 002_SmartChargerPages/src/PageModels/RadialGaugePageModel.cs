@@ -11,7 +11,6 @@ namespace SmartCharger.PageModels
 
 		public RadialGaugeViewModel RadialGaugeViewModel { get; } = new RadialGaugeViewModel();
 
-		// Kept in Preferences, where the page reads them at start.
 		public string LastAction0 { get => lastAction0; set { lastAction0 = value; OnPropertyChanged(); Preferences.Set(nameof(LastAction0), value); } }
 		public string LastAction1 { get => lastAction1; set { lastAction1 = value; OnPropertyChanged(); Preferences.Set(nameof(LastAction1), value); } }
 		public string StatusMessage { get; set; }

@@ -10,7 +10,6 @@ namespace SmartCharger.Views
 		public static readonly BindableProperty StartValueProperty = BindableProperty.Create(nameof(StartValue), typeof(double), typeof(CirclePathView), 0.0);
 		public static readonly BindableProperty StopValueProperty = BindableProperty.Create(nameof(StopValue), typeof(double), typeof(CirclePathView), 100.0);
 
-		// The renderer sets this, to draw again.
 		public Action CurrentProgressChanged { get; set; }
 
 		public double CurrentProgress { get => (double)GetValue(CurrentProgressProperty); set => SetValue(CurrentProgressProperty, value); }
