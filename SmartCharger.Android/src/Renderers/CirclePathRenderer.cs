@@ -50,7 +50,7 @@ namespace SmartCharger.Droid.Renderers
             var paint = new Paint();
             paint.SetStyle(Paint.Style.Stroke);
 
-            CirclePathView view = (Element as CirclePathView);
+            var view = Element as CirclePathView;
             var range = view.MaxValue - view.MinValue;
             // MinValue is not subtracted here; with MinValue 0 and MaxValue 100, a progress of 25
             // gives 0.25, a 90 degree sweep.
@@ -59,7 +59,7 @@ namespace SmartCharger.Droid.Renderers
             var stoppos = view.StopValue / range;
 
             // background
-            paint.Color = new Color(00, 00, 00);
+            paint.Color = new Color(0, 0, 0);
             var stroke = this.Context.ToPixels(5);
             paint.StrokeWidth = stroke;
             // Insetting by the stroke width keeps the arc inside the canvas; angle 0 is at three
@@ -67,7 +67,7 @@ namespace SmartCharger.Droid.Renderers
             canvas.DrawArc(stroke, stroke, canvas.Width - stroke, canvas.Height - stroke, 0, (float)(360 * startpos), false, paint);
 
             // red line
-            paint.Color = new Color(255, 0, 00);
+            paint.Color = new Color(255, 0, 0);
             stroke = this.Context.ToPixels(15);
             paint.StrokeWidth = stroke;
             // The band runs from the stop position to 360, so a stop of 0.75 starts at 270 degrees
@@ -75,7 +75,6 @@ namespace SmartCharger.Droid.Renderers
             canvas.DrawArc(stroke, stroke, canvas.Width - stroke, canvas.Height - stroke, (float)(360 * stoppos), (float)(360 - (360 * stoppos)), false, paint);
 
             // line
-            paint.StrokeWidth = this.Context.ToPixels(10);
             stroke = this.Context.ToPixels(10);
             paint.StrokeWidth = stroke;
             paint.Color = view.LineColor.ToAndroid();
