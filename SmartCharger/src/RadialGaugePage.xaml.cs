@@ -60,8 +60,6 @@ namespace SmartCharger.Pages
             }
 
             Battery.BatteryInfoChanged += Battery_BatteryInfoChanged;
-            var titleTemplate = new DataTemplate(typeof(TextCell));
-            titleTemplate.SetValue(TextCell.TextColorProperty, Color.Black);
 
             BatteryUpdate();
         }
